@@ -4,6 +4,8 @@ namespace Lanvalor.TL1_Api
     using StructLayout = System.Runtime.InteropServices.StructLayoutAttribute;
     using LayoutKind = System.Runtime.InteropServices.LayoutKind;
     using Marshal = System.Runtime.InteropServices.Marshal;
+    using MarshalAs = System.Runtime.InteropServices.MarshalAsAttribute;
+    using UnmanagedType = System.Runtime.InteropServices.UnmanagedType;
 
     /// <summary>
     /// Command codes in the packet header; the values are on the wire and must match the device, so
@@ -35,6 +37,8 @@ namespace Lanvalor.TL1_Api
 
         GetDips = 15,
         StateDips = 16,
+
+        ChangeGpio = 17,
 
         /// <summary>
         /// Firmware and update commands start at 100, leaving a gap after 16 for new general
@@ -255,6 +259,8 @@ namespace Lanvalor.TL1_Api
         LiveWedge,///< LVWを使用するとき指定/**/
         ATEM,///< ATEMを使用するとき指定/**/
         Tricaster,///< Tricasterを使用するとき指定/**/
+        vMix,///< vMixを使用するとき指定/**/
+        Wirecast,///< Wirecastを使用するとき指定/**/
     }
 
     /// <summary>
@@ -328,5 +334,221 @@ namespace Lanvalor.TL1_Api
         DmV = 1, //端子DMの電圧[V]
         VBAT = 2, //端子VBATの電圧[V]
         VSYS = 3, //端子VSYSの電圧[V]
+    }
+
+    //パケットの先頭。コマンドだけのパケットとしても使う
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiCommand
+    {
+        public TallyApiID Cmd;
+
+        //パケットのバイト列に変換する
+        public byte[] ToBytes()
+        {
+            var size = Marshal.SizeOf(GetType());
+            var buf = new byte[size];
+            var ptr = Marshal.AllocHGlobal(size);
+            try
+            {
+                Marshal.StructureToPtr(this, ptr, false);
+                Marshal.Copy(ptr, buf, 0, size);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(ptr);
+            }
+            return buf;
+        }
+
+        //受信したバイト列からパケットを作る。長さが足りなければnull
+        public static T FromBytes<T>(byte[] buf) where T : TallyApiCommand
+        {
+            var size = Marshal.SizeOf(typeof(T));
+            if (buf == null || buf.Length < size)
+            {
+                return null;
+            }
+            var ptr = Marshal.AllocHGlobal(size);
+            try
+            {
+                Marshal.Copy(buf, 0, ptr, size);
+                return (T)Marshal.PtrToStructure(ptr, typeof(T));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(ptr);
+            }
+        }
+
+        //受信したバイト列のコマンドを返す。長さが足りなければNull
+        public static TallyApiID GetApiId(byte[] buf)
+        {
+            if (buf == null || buf.Length < sizeof(uint))
+            {
+                return TallyApiID.Null;
+            }
+            return (TallyApiID)BitConverter.ToUInt32(buf, 0);
+        }
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiFindTally : TallyApiCommand
+    {
+        //16バイトに入る分だけ送る
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = InternalConfiguration_T.DiscoceryMessageBufferLength)]
+        public byte[] DiscoceryMessage = new byte[InternalConfiguration_T.DiscoceryMessageBufferLength];
+
+        public TallyApiFindTally()
+        {
+            Cmd = TallyApiID.FindTally;
+            var message = System.Text.Encoding.ASCII.GetBytes(InternalConfiguration_T.DiscoceryMessage);
+            Array.Copy(message, DiscoceryMessage, Math.Min(message.Length, DiscoceryMessage.Length));
+        }
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiFindTallyAck : TallyApiCommand
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = InternalConfiguration_T.DisplayNameLength)]
+        public byte[] DisplayName = new byte[InternalConfiguration_T.DisplayNameLength];
+        public UInt16 UdpPort;
+        public UInt16 TcpPort;
+
+        public TallyApiFindTallyAck()
+        {
+            Cmd = TallyApiID.FindTallyAck;
+        }
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiSwitcher : TallyApiCommand
+    {
+        public TallyApiSwitcher_mode Swtcher;
+        public UInt32 IPAddress;
+        public UInt32 PreviewLampMode;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiNetwork : TallyApiCommand
+    {
+        //0はDHCP
+        public UInt32 IPAddress;
+        public UInt32 SubnetMask;
+        public UInt32 DefaultGateway;
+        public UInt32 DNSServer;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiColors : TallyApiCommand
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiDips : TallyApiCommand
+    {
+        public byte Dip0;
+        public byte Dip1;
+        public byte Dip2;
+        public byte Dip3;
+        public byte Dip4;
+        public byte Dip5;
+        public byte Dip6;
+        public byte Dip7;
+        public byte StationID;
+        [MarshalAs(UnmanagedType.U1)]
+        public bool IsWiredMode;
+        [MarshalAs(UnmanagedType.U1)]
+        public bool IsGpioMode;
+        public byte GpioType;
+        public byte GpioChannelMode;
+        public byte GpioPolarity;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiSerialNumber : TallyApiCommand
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+        public byte[] SerialNumber = new byte[16];
+
+        //ASCIIのシリアルナンバー。trueで後ろのNULを取る
+        public string GetSerialNumber(bool trim)
+        {
+            var str = System.Text.Encoding.ASCII.GetString(SerialNumber);
+            return trim ? str.TrimEnd('\0') : str;
+        }
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiMacAddress : TallyApiCommand
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)]
+        public byte[] MacAddress = new byte[6];
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiFirmVersion : TallyApiCommand
+    {
+        public UInt32 RevisionNo;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiFirmUpdateStart : TallyApiCommand
+    {
+        public UInt32 CRC;
+        public UInt32 RevisionNo;
+        public UInt32 TotalSize;
+        public UInt32 UnitKind;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiFirmUpdate : TallyApiCommand
+    {
+        public UInt32 SequenceNo;
+        public UInt32 Size;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = InternalConfiguration_T.UpdatePackeSize)]
+        public byte[] Buf = new byte[InternalConfiguration_T.UpdatePackeSize];
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiFirmUpdateAck : TallyApiCommand
+    {
+        public UInt32 SequenceNo;
+        public TallyApiAck_state Responce;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiLampUnitUpdateMode : TallyApiCommand
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiLitingTest : TallyApiCommand
+    {
+        public UInt16 MainChannel;
+        public UInt16 SubChannel;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiGpio : TallyApiCommand
+    {
+        public byte GPIO_type;
+        public byte GPIO_channel;
+        public byte GPIO_polarity;
+
+        public TallyApiGpio()
+        {
+            Cmd = TallyApiID.ChangeGpio;
+        }
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiSingleStatus : TallyApiCommand
+    {
+        public GeneralStatus Status;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class TallyApiGpioPins : TallyApiCommand
+    {
     }
 }
