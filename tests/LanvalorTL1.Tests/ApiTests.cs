@@ -176,6 +176,20 @@ namespace Lanvalor.TL1_Api.Tests
         }
 
         [Fact]
+        public void ShippedFirmwareImagesFitTheirNames()
+        {
+            //_CheckCrc32 が既定のファイルを通すこと
+            var files = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../002_LanvalorTL1Win/src/Files");
+            var units = System.IO.Directory.GetFiles(files).Select(path =>
+            {
+                var ffs = FirmFileComposition.FromFilePath(path);
+                Assert.Equal(ffs.seed, System.IO.Hashing.Crc32.HashToUInt32(System.IO.File.ReadAllBytes(path)));
+                return ffs.unit;
+            });
+            Assert.Equal("LampUnit StationUnit", string.Join(" ", units.OrderBy(u => u.ToString())));
+        }
+
+        [Fact]
         public void ShortBuffersParseToNothing()
         {
             var ack = new TallyApiFirmUpdateAck { Cmd = TallyApiID.FirmUpdateAck, SequenceNo = 5 }.ToBytes();

@@ -139,9 +139,9 @@ namespace Lanvalor.TL1_Win.ViewModels
                             switch (v.Swtcher)
                             {
                                 case TallyApiSwitcher_mode.LiveWedge:   path = "ETH-mode LiveWedge";   break;
-                                case TallyApiSwitcher_mode.Atem:        path = "ETH-mode ATEM"; break;
+                                case TallyApiSwitcher_mode.ATEM:        path = "ETH-mode ATEM"; break;
                                 case TallyApiSwitcher_mode.Tricaster:   path = "ETH-mode Tricaster"; break;
-                                case TallyApiSwitcher_mode.Vmix:        path = "ETH-mode vMix"; break;
+                                case TallyApiSwitcher_mode.vMix:        path = "ETH-mode vMix"; break;
                                 case TallyApiSwitcher_mode.Wirecast:    path = "ETH-mode Wirecast"; break;
                                 // Any switcher value not listed above shows as "ETH-None".
                                 default:                                path = "ETH-None";

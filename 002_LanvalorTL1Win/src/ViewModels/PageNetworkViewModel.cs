@@ -102,7 +102,7 @@ namespace Lanvalor.TL1_Win.ViewModels {
 			try {
 				// 送信データ作成
 				TallyApiNetwork send_value = new TallyApiNetwork();
-				send_value.Cmd = TallyApiID.CmdSetNetwork;
+				send_value.Cmd = TallyApiID.ChangeNetwork;
 
 				// DHCP is requested by sending all four addresses as 0, the same value that is
 				// read back as DHCP.

@@ -88,7 +88,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                 // There is no GPIO case here, so IsSelectedMode_GPIO is never set by a mode change
                 // and stays at its initial false.
                 IsSelectedMode_LiveWedge.Value = (v == TallyApiSwitcher_mode.LiveWedge) ? true : false;
-                IsSelectedMode_Atem.Value = (v == TallyApiSwitcher_mode.Atem) ? true : false;
+                IsSelectedMode_Atem.Value = (v == TallyApiSwitcher_mode.ATEM) ? true : false;
                 IsSelectedMode_Tricaster.Value = (v == TallyApiSwitcher_mode.Tricaster) ? true : false;
                 IsSelectedMode_vMix.Value = (v == TallyApiSwitcher_mode.vMix) ? true : false;
                 IsSelectedMode_Wirecast.Value = (v == TallyApiSwitcher_mode.Wirecast) ? true : false;
@@ -118,7 +118,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                     // the previous entry.
                     SelectedMode.Value = v.Swtcher;
 
-                    if (v.Swtcher == TallyApiSwitcher_mode.Atem)
+                    if (v.Swtcher == TallyApiSwitcher_mode.ATEM)
                     {
                         AtemIpAddress.Value = CodeTools.Uint32ToIPAddress(v.IPAddress).ToString();
                     }
@@ -186,7 +186,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                 // back from this property.
                 AtemIpAddress.Value = addr.ToString();
 
-                SelectedMode.Value = TallyApiSwitcher_mode.Atem;
+                SelectedMode.Value = TallyApiSwitcher_mode.ATEM;
                 SendCommand();
             }
         }
@@ -365,7 +365,7 @@ namespace Lanvalor.TL1_Win.ViewModels
         private async void SendCommand()
         {
             var command = new TallyApiSwitcher();
-            command.Cmd = TallyApiID.SWITCHER;
+            command.Cmd = TallyApiID.ChangeSwitcher;
             command.Swtcher = SelectedMode.Value;
             // LiveWedge takes no address, so zero is sent for that mode; only the four network
             // switchers fill this field in.
@@ -374,7 +374,7 @@ namespace Lanvalor.TL1_Win.ViewModels
 
             switch (SelectedMode.Value)
             {
-                case TallyApiSwitcher_mode.Atem:
+                case TallyApiSwitcher_mode.ATEM:
                     command.IPAddress = BitConverter.ToUInt32(System.Net.IPAddress.Parse(AtemIpAddress.Value).GetAddressBytes(), 0);
                     break;
                 case TallyApiSwitcher_mode.Tricaster:

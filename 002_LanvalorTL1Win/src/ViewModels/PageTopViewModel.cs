@@ -8,6 +8,7 @@ using Reactive.Bindings.Extensions;
 using Reactive.Bindings.Notifiers;
 
 using Lanvalor.TL1_Api;
+using Lanvalor.TL1_Win.Common;
 using Lanvalor.TL1_Win.Views;
 using System.ComponentModel.DataAnnotations;
 

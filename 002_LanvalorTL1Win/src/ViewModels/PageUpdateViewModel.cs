@@ -86,9 +86,9 @@ namespace Lanvalor.TL1_Win.ViewModels
             //アップデートスタート受付
             var updatecmd = new TallyApiFirmUpdateAck
             {
-                Cmd = TallyApiID.CMD_UDP_UPDATE_START_ACK,
+                Cmd = TallyApiID.FirmUpdateStartAck,
                 SequenceNo = 1,
-                Responce = TallyApiAck_state.STATE_NACK,
+                Responce = TallyApiAck_state.failed,
             };
 
             // Sends a NACK start-ack first, before any transfer begins, ahead of the real start
@@ -121,7 +121,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                         //Updateの∨開始を通知
                         var cmdstart = new TallyApiFirmUpdateStart
                         {
-                            Cmd = TallyApiID.CMD_UDP_UPDATE_START,
+                            Cmd = TallyApiID.FirmUpdateStart,
 
                             CRC = ffs.seed,
                             RevisionNo = ffs.revision,
@@ -131,8 +131,8 @@ namespace Lanvalor.TL1_Win.ViewModels
 
 
                         res = await MainViewModel.ConnectedDevice.SendUdpCommandAndReplay(cmdstart,
-                        TallyApiID.CMD_UDP_UPDATE_START_ACK, ctrl.cts.Token);
-                        if (res == null || ((TallyApiFirmUpdateAck)res).Responce != TallyApiAck_state.STATE_ACK)
+                        TallyApiID.FirmUpdateStartAck, ctrl.cts.Token);
+                        if (res == null || ((TallyApiFirmUpdateAck)res).Responce != TallyApiAck_state.successed)
                         {
                             break; //NACK
                         }
@@ -141,7 +141,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                         {
                             var cmd = new TallyApiFirmUpdate
                             {
-                                Cmd = TallyApiID.CMD_UDP_UPDATE_SEND,
+                                Cmd = TallyApiID.FirmUpdate,
                                 Buf = new byte[packsize],
                             };
                             //ファイルから読み込む。
@@ -179,7 +179,7 @@ namespace Lanvalor.TL1_Win.ViewModels
 
                             //送信して返信を待つ
                             res = await MainViewModel.ConnectedDevice.SendUdpCommandAndReplay(cmd,
-                            TallyApiID.CMD_UDP_UPDATE_SEND_ACK, ctrl.cts.Token);
+                            TallyApiID.FirmUpdateAck, ctrl.cts.Token);
                             if (res == null)
                             {
                                 break; //NACK
@@ -187,7 +187,7 @@ namespace Lanvalor.TL1_Win.ViewModels
 
                             var stateCmd = (TallyApiFirmUpdateAck)res;
                             if (stateCmd.SequenceNo != cmd.SequenceNo ||
-                                stateCmd.Responce != TallyApiAck_state.STATE_ACK)
+                                stateCmd.Responce != TallyApiAck_state.successed)
                                 break; //NACK
                         }
                     } while (false);
@@ -199,18 +199,18 @@ namespace Lanvalor.TL1_Win.ViewModels
                     //アップデート終了を通知して処理を待つ
                     var cmdend = new TallyApiCommand()
                     {
-                        Cmd = TallyApiID.CMD_UDP_UPDATE_END,
+                        Cmd = TallyApiID.FirmUpdateEnd,
                     };
 
                     // The end command is sent even after a failure or cancel; a missing or NACK
                     // reply turns a finished transfer into a failure.
                     res = await MainViewModel.ConnectedDevice.SendUdpCommandAndReplay(cmdend,
-                        TallyApiID.CMD_UDP_UPDATE_END_ACK, ctrl.cts.Token);
+                        TallyApiID.FirmUpdateEndAck, ctrl.cts.Token);
                     if (res == null)
                     {
                         successed = false;
                     }
-                    else if (((TallyApiFirmUpdateAck)res).Responce != TallyApiAck_state.STATE_ACK)
+                    else if (((TallyApiFirmUpdateAck)res).Responce != TallyApiAck_state.successed)
                     {
                         successed = false;
                     }

@@ -1,0 +1,10 @@
+namespace Lanvalor.TL1_Win.Views
+{
+    public partial class AboutDialog
+    {
+        public AboutDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}
