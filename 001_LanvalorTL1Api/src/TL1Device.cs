@@ -41,7 +41,7 @@ namespace Lanvalor.TL1_Api
         private readonly Random _random;
         private readonly int _sessionId;
         private readonly SemaphoreSlim _sendUdpLock;
-        private readonly UdpClient _udpClient;
+        private UdpClient _udpClient;
         private readonly Subject<TallyApiCommand> _udpSubject;
         #region 外部通信 TCP/UDP
         /// <summary>
@@ -427,6 +427,12 @@ namespace Lanvalor.TL1_Api
         /// <returns></returns>
         public async Task Connect()
         {
+            // Disconnect closed the client, which leaves it without a socket; a new one binds
+            // LocalPort again.
+            if (_udpClient.Client == null)
+            {
+                _udpClient = new UdpClient(LocalPort);
+            }
             // A second Connect without Disconnect throws.
             if (IsConnected || _udpClient.Client.Connected)
             {

@@ -75,6 +75,12 @@ namespace Lanvalor.TL1_Api.Tests
                 Assert.Equal(station.Revision, device.State_FirmwareVersion.Value);
                 Assert.Equal("02:1A:2B:3C:4D:5E", device.State_MacAddress.Value);
                 Assert.Equal(station.SerialNumber, device.State_SerialNumber.Value);
+
+                //切断した機器にもう一度接続できる
+                device.Disconnect();
+                Assert.False(device.IsConnected);
+                await device.Connect();
+                Assert.True(await device.GetStationStatus(TL1Device.StationStatusFlags.Version, new CancellationTokenSource()));
             }
         }
 
