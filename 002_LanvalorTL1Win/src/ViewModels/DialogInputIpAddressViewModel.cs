@@ -17,10 +17,11 @@ namespace Lanvalor.TL1_Win.ViewModels
 
         public DialogInputIpAddressViewModel()
         {
-            // Starts true, so OK is enabled before any input is made.
+            // OK follows the attributes on InputIpAddress: enabled only for an IPv4 address.
             this.IsEnabledOk = new ReactiveProperty<Boolean>(true, ReactivePropertyMode.DistinctUntilChanged | ReactivePropertyMode.RaiseLatestValueOnSubscribe).AttachTo(this);
 
-            this.InputIpAddress = new ReactiveProperty<String>().AttachTo(this);
+            this.InputIpAddress = new ReactiveProperty<String>().SetValidateAttribute(() => this.InputIpAddress).AttachTo(this);
+            this.InputIpAddress.ObserveHasErrors.Subscribe(e => this.IsEnabledOk.Value = !e).AttachTo(this);
             this.InputIpAddress.Subscribe(v =>
             {
                 Console.WriteLine(this.InputIpAddress.Value);

@@ -180,11 +180,11 @@ namespace Lanvalor.TL1_Win.ViewModels
         }
 
         /// <summary>
-        /// The finalizer passes true, so the managed disposal branch runs from here too.
+        /// The finalizer passes false: the managed objects may already be finalized by then.
         /// </summary>
         ~MainWindowViewModel()
         {
-            Dispose(true);
+            Dispose(false);
         }
 
         /// <summary>
@@ -300,6 +300,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                     // Clears connection-scoped subscriptions when the new device did not connect.
                     _connectionDisposables.Clear();
                     nextDevice.Dispose();
+                    return false;
                 }
                 ConnectedDevice = nextDevice;
 
@@ -330,6 +331,9 @@ namespace Lanvalor.TL1_Win.ViewModels
                 // An exception returns false after logging and never reaches the ConnectFailed
                 // message below. Only a false result from the status query shows that message.
                 App.logger.Error("ConnectedDevice Exception" + e.Message);
+                // The failed device is released, so its port is free for the next try.
+                nextDevice.Dispose();
+                ConnectedDevice = null;
                 return false;
             }
             finally

@@ -132,7 +132,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                     Console.WriteLine("CurrentPageIndex Subscribe");
                     stopAutoMode();
                 }
-            });
+            }).AttachTo(this);
         }
 
         //-----
@@ -156,10 +156,16 @@ namespace Lanvalor.TL1_Win.ViewModels
             {
                 return;
             }
-            this.tokenSource = new CancellationTokenSource();
-            await AutoLampAsync(this.tokenSource.Token).AttachTo(this);
-            // Clears the token source after the loop ends so a later start can begin a new cycle.
-            stopAutoMode();
+            var source = this.tokenSource = new CancellationTokenSource();
+            // Not attached for disposal: the page disposes this view model while a stopped cycle may
+            // still wait out its second, and disposing an unfinished Task throws.
+            await AutoLampAsync(source.Token);
+            // Clears the token source after the loop ends so a later start can begin a new cycle,
+            // unless a later start has already replaced it.
+            if (this.tokenSource == source)
+            {
+                stopAutoMode();
+            }
         }
 
         //----

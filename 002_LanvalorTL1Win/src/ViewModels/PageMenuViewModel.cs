@@ -62,8 +62,8 @@ namespace Lanvalor.TL1_Win.ViewModels
             // Starts enabled until the first non-null DIP settings arrive.
             EnableEtherSwitcher = new ReactiveProperty<bool>(true).AttachTo(this);
 
-            // This property is not attached for disposal, and neither is the subscription below.
-            _curDips = MainViewModel.CurDips.ToReactiveProperty();
+            // Attached, so disposing the page's view model drops its subscription to CurDips.
+            _curDips = MainViewModel.CurDips.ToReactiveProperty().AttachTo(this);
             _curDips.Subscribe(v =>
             {
                 // Null DIP values are skipped, so the switcher setting keeps its last value until

@@ -52,7 +52,7 @@ namespace Lanvalor.TL1_Win.ViewModels {
 
 			// Each new network state from the connected device overwrites the radio buttons and,
 			// for a fixed address, the three text fields, so user edits can be replaced.
-			_curNetwork = MainViewModel.ConnectedDevice.State_Network.ToReactiveProperty();
+			_curNetwork = MainViewModel.ConnectedDevice.State_Network.ToReactiveProperty().AttachTo(this);
 
 			_curNetwork.Subscribe(v => {
 				if( v != null ) {

@@ -108,7 +108,7 @@ namespace Lanvalor.TL1_Win.ViewModels
 
             // Mirrors the station's reported switcher; each status refresh after a send flows back
             // through here and rewrites the mode, address and lamp settings shown.
-            _curSwitcher = MainViewModel.CurSwitcher.ToReactiveProperty(null, ReactivePropertyMode.DistinctUntilChanged | ReactivePropertyMode.RaiseLatestValueOnSubscribe);
+            _curSwitcher = MainViewModel.CurSwitcher.ToReactiveProperty(null, ReactivePropertyMode.DistinctUntilChanged | ReactivePropertyMode.RaiseLatestValueOnSubscribe).AttachTo(this);
             _curSwitcher.Subscribe(v =>
             {
                 if (v != null)

@@ -46,7 +46,7 @@ namespace Lanvalor.TL1_Win.ViewModels {
             // token is disposed.
             this.DiscoverDeviceCommand = _discoverBusy.Inverse().ToReactiveCommand().AddTo(_disposables);
             this.DiscoverDeviceCommand
-                .Delay(new TimeSpan(100))
+                .Delay(TimeSpan.FromMilliseconds(100))
                 .Subscribe(_ => {
                     DiscoverDevice();
                     }).AddTo(_disposables);

@@ -23,8 +23,7 @@ namespace Lanvalor.TL1_Win.ViewModels
         public ReactiveCommand UpdateLampUnitUSBCommand { get; }
 
         /// <summary>
-        /// Stays null when the page is built with Ctrl+Shift held, so the station command must
-        /// check the develop key before reading it.
+        /// Stays null when the page is built without a connected device.
         /// </summary>
         public ReactiveProperty<uint> State_Rev { get; }
 
@@ -64,9 +63,9 @@ namespace Lanvalor.TL1_Win.ViewModels
                 JumpPage(PageMode.UpdateUsb);
             });
 
-            // Bound only when a device is expected; reading ConnectedDevice here would fail
+            // Bound whenever a device is connected; reading ConnectedDevice here would fail
             // without one.
-            if (!IsDevelopModeKeyPress())
+            if (MainViewModel.ConnectedDevice != null)
             {
                 State_Rev = MainViewModel.ConnectedDevice.State_FirmwareVersion.ToReactiveProperty().AttachTo(this);
             }

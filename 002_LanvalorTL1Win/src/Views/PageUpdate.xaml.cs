@@ -8,6 +8,8 @@ namespace Lanvalor.TL1_Win.Views
         {
             InitializeComponent();
             DataContext = new PageUpdateViewModel();
+            // The view model goes with the page, and with it its subscriptions to longer-lived state.
+            Unloaded += (s, e) => ((PageUpdateViewModel)DataContext).Dispose();
         }
     }
 }
