@@ -91,7 +91,7 @@ namespace Lanvalor.TL1_Api
                         // Each pass gets a fresh 1000 ms timer linked to the subscriber's
                         // cancellation, so listening stops once a full second passes with no
                         // packet; every packet, even the sender's own echo, starts a new second.
-                        var cancelAlarm = new CancellationTokenSource(1000);
+                        var cancelAlarm = new CancellationTokenSource(InternalConfiguration_T.NetworkTimeoutMsec);
                         // Timers are added to the composite instead of being disposed each pass,
                         // so they build up until the sequence ends and the finally block disposes
                         // them all.
@@ -157,7 +157,7 @@ namespace Lanvalor.TL1_Api
                     UdpReceiveResult received;
                     try
                     {
-                        var cancelAlarm = new CancellationTokenSource(1000);
+                        var cancelAlarm = new CancellationTokenSource(InternalConfiguration_T.NetworkTimeoutMsec);
                         disposables.Add(cancelAlarm);
                         var linkedCancel = CancellationTokenSource.CreateLinkedTokenSource(cancelAlarm.Token, cancelToken);
                         disposables.Add(linkedCancel);
@@ -176,7 +176,7 @@ namespace Lanvalor.TL1_Api
 
                         // The send and the reply each get their own 1000 ms timer, so the call
                         // waits up to about two seconds in total.
-                        var cancelAlarm2 = new CancellationTokenSource(1000);
+                        var cancelAlarm2 = new CancellationTokenSource(InternalConfiguration_T.NetworkTimeoutMsec);
                         disposables.Add(cancelAlarm2);
                         var linkedCancel2 = CancellationTokenSource.CreateLinkedTokenSource(cancelAlarm2.Token, cancelToken);
                         disposables.Add(linkedCancel2);

@@ -120,14 +120,12 @@ namespace Lanvalor.TL1_Api
 
         public TL1Device(string name, string deviceIp, int _udpPort, int _tcpPort, int _localPort)
         {
-            var temp = BitConverter.ToUInt32(IPAddress.Parse(deviceIp).GetAddressBytes(), 0);
-
             Name = name;
             DeviceIp = IPAddress.Parse(deviceIp);
 
             _random = new Random();
             // Range is 0 to 65535; MakeCmdId puts it in the upper 16 bits of a command id.
-            _sessionId = _random.Next(65536);
+            _sessionId = _random.Next(InternalConfiguration_T.SessionIdMax);
 
             _sendUdpLock = new SemaphoreSlim(1, 1);
 
@@ -419,7 +417,7 @@ namespace Lanvalor.TL1_Api
         {
             // Example: session 0x1234 with random 0xABCD gives 0x1234ABCD. A session of 0x8000 or
             // more yields a negative int, since the shift wraps.
-            return (_sessionId << 16) + _random.Next(65536);
+            return (_sessionId << 16) + _random.Next(InternalConfiguration_T.CmdIdMax);
         }
         /// <summary>
         /// 指定のTL1と通信を接続する
@@ -502,7 +500,7 @@ namespace Lanvalor.TL1_Api
                 // Makes each blocking Receive throw SocketException after 2000 ms. The retry loop
                 // treats that as a reason to resend, and the setting stays on the socket
                 // afterwards.
-                _udpClient.Client.ReceiveTimeout = 2000;
+                _udpClient.Client.ReceiveTimeout = InternalConfiguration_T.ReceiveTimeoutMsec;
 
                 // The blocking Send and Receive run on a pool thread rather than the caller's.
                 rtv = await Task.Run(delegate
@@ -512,7 +510,7 @@ namespace Lanvalor.TL1_Api
 
                     // At most three sends. Worst case is about three receive timeouts, 6 s, before
                     // null is returned.
-                    while (retryCount++ < 3)
+                    while (retryCount++ < InternalConfiguration_T.ReceiveTryCount)
                     {
                         // Cancellation is seen only between blocking calls. A Receive already
                         // waiting runs until data arrives or the 2000 ms timeout.
@@ -591,14 +589,14 @@ namespace Lanvalor.TL1_Api
             await _sendUdpLock.WaitAsync();
             try
             {
-                _udpClient.Client.ReceiveTimeout = 2000;
+                _udpClient.Client.ReceiveTimeout = InternalConfiguration_T.ReceiveTimeoutMsec;
 
                 rtv = await Task.Run(delegate
                 {
                     int retryCount = 0;
                     IPEndPoint ep = new IPEndPoint(DeviceIp, 0);
 
-                    while (retryCount++ < 3)
+                    while (retryCount++ < InternalConfiguration_T.ReceiveTryCount)
                     {
                         _udpClient.Send(buf, buf.Length);
 

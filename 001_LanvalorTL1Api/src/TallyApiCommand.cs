@@ -278,8 +278,7 @@ namespace Lanvalor.TL1_Api
         public const int TCP_Port = 8890;
         public const int UDP_Port = 8890;
         /// <summary>
-        /// Matches the 1000 ms receive windows used in discovery, but discovery uses its own
-        /// literal 1000 rather than this constant.
+        /// The 1000 ms receive windows used in discovery.
         /// </summary>
         public const int NetworkTimeoutMsec = 1000;
         public const int PathMax = 1024;
