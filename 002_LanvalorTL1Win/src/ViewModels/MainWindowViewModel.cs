@@ -270,7 +270,7 @@ namespace Lanvalor.TL1_Win.ViewModels
         /// <param name="ipAddress">IPアドレス</param>
         /// <param name="udpport">udpポート</param>
         /// <param name="tcpport">tcpポート</param>
-        public async Task<bool> ConnenctNewDevice(string name, string ipAddress, int udpport = 8890, int tcpport = 8890)
+        public async Task<bool> ConnenctNewDevice(string name, string ipAddress, int udpport = InternalConfiguration_T.UDP_Port, int tcpport = InternalConfiguration_T.TCP_Port)
         {
             bool ret = false;
             await Task.Delay(1000);
@@ -283,10 +283,10 @@ namespace Lanvalor.TL1_Win.ViewModels
             }
 
             // 機器に対して接続開始コマンドを送信する。
-            await SwMainApi.SendConnectStartAsync(ipAddress, 8889, 8889);
+            await SwMainApi.SendConnectStartAsync(ipAddress, InternalConfiguration_T.ConnectPort, InternalConfiguration_T.LocalPort);
             // The connect-start command and the device's last port both use 8889, apart from the
             // udp and tcp ports.
-            TL1Device nextDevice = new TL1Device(name, ipAddress, udpport, tcpport, 8889);
+            TL1Device nextDevice = new TL1Device(name, ipAddress, udpport, tcpport, InternalConfiguration_T.LocalPort);
 
             // The progress control's cancellation token goes to the status query, so cancelling
             // the dialog ends the query. The finally block closes the control on every path.

@@ -178,7 +178,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                 // IPAddress.Parse on the stored value.
                 if (!IPAddress.TryParse(dlg.Input.Text, out addr))
                 {
-                    System.Windows.Forms.MessageBox.Show(global::Lanvalor.TL1_Win.Properties.Resources.ErrMsg_InputIpAddress_Invalidate);
+                    System.Windows.Forms.MessageBox.Show(Properties.Resources.ErrMsg_InputIpAddress_Invalidate);
                     return;
                 }
 
@@ -206,7 +206,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                 IPAddress addr;
                 if (!IPAddress.TryParse(dlg.Input.Text, out addr))
                 {
-                    System.Windows.Forms.MessageBox.Show(global::Lanvalor.TL1_Win.Properties.Resources.ErrMsg_InputIpAddress_Invalidate);
+                    System.Windows.Forms.MessageBox.Show(Properties.Resources.ErrMsg_InputIpAddress_Invalidate);
                     return;
                 }
 
@@ -232,7 +232,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                 IPAddress addr;
                 if (!IPAddress.TryParse(dlg.Input.Text, out addr))
                 {
-                    System.Windows.Forms.MessageBox.Show(global::Lanvalor.TL1_Win.Properties.Resources.ErrMsg_InputIpAddress_Invalidate);
+                    System.Windows.Forms.MessageBox.Show(Properties.Resources.ErrMsg_InputIpAddress_Invalidate);
                     return;
                 }
 
@@ -258,7 +258,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                 IPAddress addr;
                 if (!IPAddress.TryParse(dlg.Input.Text, out addr))
                 {
-                    System.Windows.Forms.MessageBox.Show(global::Lanvalor.TL1_Win.Properties.Resources.ErrMsg_InputIpAddress_Invalidate);
+                    System.Windows.Forms.MessageBox.Show(Properties.Resources.ErrMsg_InputIpAddress_Invalidate);
                     return;
                 }
 
@@ -286,7 +286,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                     }
                     else
                     {
-                        dlg.Input.Text = Lanvalor.TL1_Win.Properties.Resources.PageSwitcher_PreviewIlluminateEnable;
+                        dlg.Input.Text = Properties.Resources.PageSwitcher_PreviewIlluminateEnable;
                     }
                 }
                 else
@@ -297,7 +297,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                     }
                     else
                     {
-                        dlg.Input.Text = Lanvalor.TL1_Win.Properties.Resources.PageSwitcher_PreviewIlluminateDisable;
+                        dlg.Input.Text = Properties.Resources.PageSwitcher_PreviewIlluminateDisable;
                     }
                 }
 
@@ -381,7 +381,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                     command.IPAddress = BitConverter.ToUInt32(System.Net.IPAddress.Parse(TricasterIpAddress.Value).GetAddressBytes(), 0);
                     break;
                 case TallyApiSwitcher_mode.vMix:
-                    command.IPAddress = BitConverter.ToUInt32(System.Net.IPAddress.Parse(vMixIpAddress.Value).GetAddressBytes(), 0); ;
+                    command.IPAddress = BitConverter.ToUInt32(System.Net.IPAddress.Parse(vMixIpAddress.Value).GetAddressBytes(), 0);
                     break;
                 case TallyApiSwitcher_mode.Wirecast:
                     command.IPAddress = BitConverter.ToUInt32(System.Net.IPAddress.Parse(WirecastIpAddress.Value).GetAddressBytes(), 0);
@@ -397,12 +397,12 @@ namespace Lanvalor.TL1_Win.ViewModels
                 // The status query runs only after the send succeeds, and it refreshes
                 // CurSwitcher, which drives the properties above.
                 await MainViewModel.ConnectedDevice.SendUdpCommand(command);
-                await MainViewModel.GetStationStatus(Lanvalor.TL1_Api.TL1Device.StationStatusFlags.Switcher);
+                await MainViewModel.GetStationStatus(TL1Device.StationStatusFlags.Switcher);
             }
             catch (Exception ex)
             {
-                App.logger.Error(Lanvalor.TL1_Win.Properties.Resources.ErrMsg_SendCommandError + ex.Message);
-                System.Windows.Forms.MessageBox.Show(Lanvalor.TL1_Win.Properties.Resources.ErrMsg_SendCommandError);
+                App.logger.Error(Properties.Resources.ErrMsg_SendCommandError + ex.Message);
+                System.Windows.Forms.MessageBox.Show(Properties.Resources.ErrMsg_SendCommandError);
                 return;
             }
             return;
@@ -424,12 +424,12 @@ namespace Lanvalor.TL1_Win.ViewModels
                 await MainViewModel.ConnectedDevice.SendUdpCommand(command);
                 // The switcher status flag is requested here as well, so a GPIO change also
                 // triggers a switcher-state refresh.
-                await MainViewModel.GetStationStatus(Lanvalor.TL1_Api.TL1Device.StationStatusFlags.Switcher);
+                await MainViewModel.GetStationStatus(TL1Device.StationStatusFlags.Switcher);
             }
             catch (Exception ex)
             {
-                App.logger.Error(Lanvalor.TL1_Win.Properties.Resources.ErrMsg_SendCommandError + ex.Message);
-                System.Windows.Forms.MessageBox.Show(Lanvalor.TL1_Win.Properties.Resources.ErrMsg_SendCommandError);
+                App.logger.Error(Properties.Resources.ErrMsg_SendCommandError + ex.Message);
+                System.Windows.Forms.MessageBox.Show(Properties.Resources.ErrMsg_SendCommandError);
                 return;
             }
             return;

@@ -107,7 +107,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                     //全体のサイズ
                     long sizeall = fs.Length;
                     //1回のパケットサイズ
-                    int packsize = 1024;
+                    int packsize = InternalConfiguration_T.UpdatePackeSize;
                     // Sequence numbers start at 1; each chunk's ack must echo the same number or
                     // the transfer stops.
                     int seq = 1;
@@ -167,7 +167,7 @@ namespace Lanvalor.TL1_Win.ViewModels
                             cmd.SequenceNo = (uint)seq++;
 
                             //プログレス設定
-                            ctrl.SetProgressValue2((double)sum / (double)sizeall * 100.0);
+                            ctrl.SetProgressValue2((double)sum / sizeall * 100.0);
 
                             // Checked after the progress update, so a cancel stops before sending
                             // the next chunk.

@@ -98,8 +98,7 @@ namespace Lanvalor.TL1_Win.Views
         /// </summary>
         public void SetProgressValue2(double value)
         {
-            var v = (IProgress<int>)(this._progress);
-            v.Report((int)value);
+            ((IProgress<int>)this._progress).Report((int)value);
 
         }
 
@@ -109,8 +108,7 @@ namespace Lanvalor.TL1_Win.Views
         /// </summary>
         public void SetProgressMessage2(string message)
         {
-            var v = (IProgress<String>)(this._progressMsg);
-            v.Report(message);
+            ((IProgress<String>)this._progressMsg).Report(message);
         }
 
     }
