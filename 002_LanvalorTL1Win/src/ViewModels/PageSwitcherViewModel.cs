@@ -375,16 +375,16 @@ namespace Lanvalor.TL1_Win.ViewModels
             switch (SelectedMode.Value)
             {
                 case TallyApiSwitcher_mode.ATEM:
-                    command.IPAddress = BitConverter.ToUInt32(System.Net.IPAddress.Parse(AtemIpAddress.Value).GetAddressBytes(), 0);
+                    command.IPAddress = CodeTools.IPAddressStrToUInt32(AtemIpAddress.Value);
                     break;
                 case TallyApiSwitcher_mode.Tricaster:
-                    command.IPAddress = BitConverter.ToUInt32(System.Net.IPAddress.Parse(TricasterIpAddress.Value).GetAddressBytes(), 0);
+                    command.IPAddress = CodeTools.IPAddressStrToUInt32(TricasterIpAddress.Value);
                     break;
                 case TallyApiSwitcher_mode.vMix:
-                    command.IPAddress = BitConverter.ToUInt32(System.Net.IPAddress.Parse(vMixIpAddress.Value).GetAddressBytes(), 0);
+                    command.IPAddress = CodeTools.IPAddressStrToUInt32(vMixIpAddress.Value);
                     break;
                 case TallyApiSwitcher_mode.Wirecast:
-                    command.IPAddress = BitConverter.ToUInt32(System.Net.IPAddress.Parse(WirecastIpAddress.Value).GetAddressBytes(), 0);
+                    command.IPAddress = CodeTools.IPAddressStrToUInt32(WirecastIpAddress.Value);
                     break;
             }
 
