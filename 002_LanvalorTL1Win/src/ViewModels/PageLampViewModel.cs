@@ -156,16 +156,12 @@ namespace Lanvalor.TL1_Win.ViewModels
             {
                 return;
             }
-            var source = this.tokenSource = new CancellationTokenSource();
-            // Not attached for disposal: the page disposes this view model while a stopped cycle may
-            // still wait out its second, and disposing an unfinished Task throws.
-            await AutoLampAsync(source.Token);
-            // Clears the token source after the loop ends so a later start can begin a new cycle,
-            // unless a later start has already replaced it.
-            if (this.tokenSource == source)
-            {
-                stopAutoMode();
-            }
+            this.tokenSource = new CancellationTokenSource();
+            // The loop ends only after stopAutoMode has cleared the token source, so nothing is
+            // left to clear here. Not attached for disposal: the page disposes this view model
+            // while a stopped cycle may still wait out its second, and disposing an unfinished
+            // Task throws.
+            await AutoLampAsync(this.tokenSource.Token);
         }
 
         //----
